@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class PianoButton : MonoBehaviour {
+public class tk2dButton : MonoBehaviour {
 	private const float tmPress = 0.05f;
 	
 	public string sp_Up;
@@ -14,7 +14,7 @@ public class PianoButton : MonoBehaviour {
 	private float TimePress;
 	private bool Down;
 	
-	public delegate void ButtonHandlerDelegate(string source);
+	public delegate void ButtonHandlerDelegate(tk2dButton source);
 	public static event ButtonHandlerDelegate  ButtonDownEvent, ButtonUpEvent, ButtonAutoFireEvent;
 	
 	
@@ -40,7 +40,7 @@ public class PianoButton : MonoBehaviour {
 	private void ButtonUp() {
 		Down = false;
 		enabled = false;
-		ButtonUpEvent(name);
+		ButtonUpEvent(this);
 		mc_Sprite.SetSprite(sp_Up);
 	}
 	
@@ -49,7 +49,7 @@ public class PianoButton : MonoBehaviour {
 		enabled = true;
 		aSource.PlayOneShot(SoundDown);
 		mc_Core.ButtoNote(gameObject.name);
-		ButtonDownEvent(name);
+		ButtonDownEvent(this);
 		mc_Sprite.SetSprite(sp_Down);
 	}
 	
@@ -60,7 +60,7 @@ public class PianoButton : MonoBehaviour {
 		TimePress = tmPress;
 		// A Press while already down fires auto-fire instead of replaying the note.
 		if (Down) 
-			ButtonAutoFireEvent(name);
+			ButtonAutoFireEvent(this);
 		
 		else
 			ButtonDawn();
