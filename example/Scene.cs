@@ -165,7 +165,7 @@ public class Scene {
 		return Engine.Frame ();
 	}
 
-	public bool Run (float seconds) {
+	bool Run (float seconds) {
 		for (int frame = 0; frame < seconds * 60; frame++)
 			if (!Engine.Frame ())
 				return false;
