@@ -174,10 +174,11 @@ public class Scene {
 
 	/// <summary>What the screen shows: each visible sprite, then the slider.</summary>
 	void Show () {
+		Camera camera = Camera.main;
 		foreach (GameObject o in Engine.objects) {
 			tk2dSprite s = o.GetComponent<tk2dSprite> ();
 			Vector3 p = o.transform.position;
-			if (s != null && o.activeInHierarchy && Camera.main.Sees (p))
+			if (s != null && o.activeInHierarchy && camera.Sees (p))
 				Console.WriteLine (FormattableString.Invariant ($"{o.name}: sprite {s.spriteName ?? s.spriteId.ToString ()} at ({p.x:0.00}, {p.y:0.00}) alpha {s.color.a:0.00}"));
 		}
 		Rect r = Gui.rcMusic;

@@ -183,7 +183,8 @@ namespace UnityEngine {
 					b.coroutines.Remove (c);
 					b.StartCoroutine (c.Key);
 				}
-			foreach (MonoBehaviour b in Behaviours ().Where (b => Camera.main.Sees (b.transform.position)))
+			Camera camera = Camera.main;
+			foreach (MonoBehaviour b in Behaviours ().Where (b => camera.Sees (b.transform.position)))
 				Call (b, "OnWillRenderObject");
 			foreach (MonoBehaviour b in Behaviours ().Where (b => b.enabled))
 				Call (b, "OnGUI");
