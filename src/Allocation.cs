@@ -19,6 +19,12 @@ public class Allocation : MonoBehaviour {
 		tk2dButton.ButtonAutoFireEvent += HandleTk2dButtonButtonPressedEvent;
 	}
 	
+	private void OnDestroy () {
+		tk2dButton.ButtonDownEvent -= HandleTk2dButtonButtonDownEvent;
+		tk2dButton.ButtonUpEvent -= HandleTk2dButtonButtonUpEvent;
+		tk2dButton.ButtonAutoFireEvent -= HandleTk2dButtonButtonPressedEvent;
+	}
+	
 	private void Update () {
 		// While a tune plays back, any shown highlight is cleared every frame.
 		if ( curAllocation != -1 && AllClass.PlaySound ){

@@ -55,6 +55,7 @@ public class NotController : MonoBehaviour {
 
 	public void SwitchingTrack()
 	{
+		StopAllCoroutines();
 		foreach(MoveNot v in ListNotDown)
 		{
 			if(v.Active)
@@ -67,6 +68,7 @@ public class NotController : MonoBehaviour {
 
 	public void Replay()
 	{
+		StopAllCoroutines();
 		foreach(MoveNot v in ListNotDown)
 		{
 			if(v.Active)
@@ -82,6 +84,7 @@ public class NotController : MonoBehaviour {
 
 	public void StopTreck()
 	{
+		StopAllCoroutines();
 		foreach(MoveNot v in ListNotDown)
 		{
 			if(v.Active)
@@ -108,6 +111,7 @@ public class NotController : MonoBehaviour {
 	IEnumerator NewTrack()
 	{
 		Vector3 pos = new Vector3(0f, 1.07f, 0f);
+		LastNot = null;
 
 		foreach(Note n in mc_Ringtons.GetRington().listNotes)
 		{
@@ -141,7 +145,7 @@ public class NotController : MonoBehaviour {
 					break;
 				}
 			}
-			if(AllClass.NumberFreeMusic == 0)
+			while(AllClass.NumberFreeMusic == 0)
 				yield return new WaitForSeconds(1f);
 		}
 	}

@@ -17,6 +17,11 @@ public class RemovNot : MonoBehaviour {
 		tk2dButton.ButtonDownEvent += HandleTk2dButtonButtonDownEvent;
 	}
 
+	void OnDestroy()
+	{
+		tk2dButton.ButtonDownEvent -= HandleTk2dButtonButtonDownEvent;
+	}
+
 	void Update()
 	{
 		// Outside auto play, the oldest queued note becomes the one to press and its key is

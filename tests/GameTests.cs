@@ -40,6 +40,11 @@ public class GameTests {
 			scene.Act (a);
 	}
 
+	/// <summary>The current track as a tune longer than the pool: 45 Cs, then D E F G A.</summary>
+	void LongTune () {
+		scene.Core.mc_Ringtons.GetRington ().listNotes = Enumerable.Range (0, 50).Select (i => new Note { nameNote = Scene.NoteNames [Math.Max (0, i - 44)], delayTime = 0.5f }).ToList ();
+	}
+
 	List<MoveNot> Falling { get { return scene.Notes.ListNotDown.Where (n => n.Active).ToList (); } }
 	bool Highlighted { get { return scene.Allocation.Button.gameObject.activeSelf; } }
 
@@ -81,6 +86,7 @@ public class GameTests {
 
 	[Fact]
 	public void EscapeInTheGameStopsAndRaisesTheMenuAndInTheMenuQuits () {
+		LongTune ();
 		Act ("play", "wait 3");
 		Assert.True (Highlighted);
 		Act ("esc", "wait 0.5");
@@ -94,12 +100,15 @@ public class GameTests {
 
 	[Fact]
 	public void TrackChoiceWrapsAtBothEndsAndRestartsTheNotes () {
+		LongTune ();
 		Act ("play", "wait 1.5", "auto", "left");
 		Assert.Equal ("3", scene.Song.sp_Numbert.spriteName);
 		Assert.False (AllClass.PlaySound);
 		Assert.Empty (Falling);
 		Act ("wait 1.1");
 		Assert.Equal (NotController.GetIdList ("C#"), Falling [0].idNot);
+		Assert.Equal (6, Falling.Count);
+		Assert.InRange (Falling [0].transform.position.y, 0.9f, 1.07f);
 		Act ("right");
 		Assert.Equal (1, Ringtons.Song);
 	}
@@ -124,6 +133,10 @@ public class GameTests {
 		Assert.All (Falling, n => Assert.Equal (16, n.Sprite.spriteId));
 		Act ("esc");
 		Assert.Equal (45, AllClass.NumberFreeMusic);
+		// A note whose turn comes while the pool is empty waits for a free one.
+		LongTune ();
+		Act ("wait 0.5", "play", "wait 3", "key C", "wait 1");
+		Assert.Contains (Falling, n => n.idNot == NotController.GetIdList ("D"));
 	}
 
 	[Fact]
@@ -172,6 +185,10 @@ public class GameTests {
 		Assert.Equal (7, Falling.Count);
 		Act ("wait 1.1");
 		Assert.True (Highlighted);
+		// Replayed while the tune waits for a free note, it starts over alone.
+		LongTune ();
+		Act ("replay", "wait 1.1", "replay", "wait 0.25");
+		Assert.All (Falling, n => Assert.Equal (0, n.idNot));
 	}
 
 	[Fact]

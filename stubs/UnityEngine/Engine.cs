@@ -152,6 +152,10 @@ namespace UnityEngine {
 				coroutines.Add (new KeyValuePair<IEnumerator, float> (routine, Time.time + ((routine.Current as WaitForSeconds)?.seconds ?? Time.deltaTime)));
 		}
 
+		public void StopAllCoroutines () {
+			coroutines.Clear ();
+		}
+
 		public static void print (object message) {
 			Console.WriteLine (message);
 		}
