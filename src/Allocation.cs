@@ -16,13 +16,13 @@ public class Allocation : MonoBehaviour {
 	private void Start () {
 		tk2dButton.ButtonDownEvent += HandleTk2dButtonButtonDownEvent;
 		tk2dButton.ButtonUpEvent += HandleTk2dButtonButtonUpEvent;
-		tk2dButton.ButtonAutoFireEvent += HandleTk2dButtonButtonPressedEvent;
+		tk2dButton.ButtonAutoFireEvent += HandleTk2dButtonButtonAutoFireEvent;
 	}
 	
 	private void OnDestroy () {
 		tk2dButton.ButtonDownEvent -= HandleTk2dButtonButtonDownEvent;
 		tk2dButton.ButtonUpEvent -= HandleTk2dButtonButtonUpEvent;
-		tk2dButton.ButtonAutoFireEvent -= HandleTk2dButtonButtonPressedEvent;
+		tk2dButton.ButtonAutoFireEvent -= HandleTk2dButtonButtonAutoFireEvent;
 	}
 	
 	private void Update () {
@@ -51,7 +51,7 @@ public class Allocation : MonoBehaviour {
 		}
 	}
 	
-	void HandleTk2dButtonButtonPressedEvent (tk2dButton source) {
+	void HandleTk2dButtonButtonAutoFireEvent (tk2dButton source) {
 		if (NotController.GetIdList (source.gameObject.name) != -1){
 			// Hides the highlight only while its own key is held; release restores it.
 			if ( Button.spriteId == selButton [ NotController.GetIdList ( source.gameObject.name ) ] ){
