@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class Core : MonoBehaviour {
 	public List<tk2dButton> Piano;
 	public Ringtons mc_Ringtons ;
-	private int x;
+	private int playCount;
 	private void Start () {
 	}
 	
@@ -15,12 +15,12 @@ public class Core : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// x lets the tune start only once per Core; later calls do nothing.
+	/// playCount lets the tune start only once per Core; later calls do nothing.
 	/// </summary>
 	public void SoundPlay () {
-		if (x == 0) {
+		if (playCount == 0) {
 			StartCoroutine (Play (mc_Ringtons.GetRington().listNotes));
-			x++;
+			playCount++;
 		}
 	}
 
@@ -29,39 +29,39 @@ public class Core : MonoBehaviour {
 	/// but still waits its delayTime.
 	/// </summary>
 	IEnumerator Play (List < Note > notes) {
-		foreach (Note pair in notes) {
-			if (pair.nameNote == "C")
+		foreach (Note note in notes) {
+			if (note.nameNote == "C")
 				Piano [0].Press ();
-			if (pair.nameNote == "D")
+			if (note.nameNote == "D")
 				Piano [1].Press ();
-			if (pair.nameNote == "E")
+			if (note.nameNote == "E")
 				Piano [2].Press ();
-			if (pair.nameNote == "F")
+			if (note.nameNote == "F")
 				Piano [3].Press ();
-			if (pair.nameNote == "G")
+			if (note.nameNote == "G")
 				Piano [4].Press ();
-			if (pair.nameNote == "A")
+			if (note.nameNote == "A")
 				Piano [5].Press ();
-			if (pair.nameNote == "H")
+			if (note.nameNote == "H")
 				Piano [6].Press ();
-			if (pair.nameNote == "C1")
+			if (note.nameNote == "C1")
 				Piano [7].Press ();
-			if (pair.nameNote == "D1")
+			if (note.nameNote == "D1")
 				Piano [8].Press ();
-			if (pair.nameNote == "C#")
+			if (note.nameNote == "C#")
 				Piano [9].Press ();
-			if (pair.nameNote == "D#")
+			if (note.nameNote == "D#")
 				Piano [10].Press ();
-			if (pair.nameNote == "F#")
+			if (note.nameNote == "F#")
 				Piano [11].Press ();
-			if (pair.nameNote == "G#")
+			if (note.nameNote == "G#")
 				Piano [12].Press ();
-			if (pair.nameNote == "A#")
+			if (note.nameNote == "A#")
 				Piano [13].Press ();
-			if (pair.nameNote == "C1#")
+			if (note.nameNote == "C1#")
 				Piano [14].Press ();
 			
-			yield return new WaitForSeconds (pair.delayTime);
+			yield return new WaitForSeconds (note.delayTime);
 		}
 	}
 	
