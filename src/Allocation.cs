@@ -73,9 +73,9 @@ public class Allocation : MonoBehaviour {
 		curAllocation = idNot;
 	}
 	
-	public void SetActive ( bool a){
-		Button.gameObject.SetActive (a);
-		Not.gameObject.SetActive (a);
+	public void SetActive ( bool active){
+		Button.gameObject.SetActive (active);
+		Not.gameObject.SetActive (active);
 		curAllocation = -1;
 	}
 }

@@ -63,11 +63,11 @@ public class myGUI : MonoBehaviour {
 		}
 	}
 
-	public void SoundNext(string i)
+	public void SoundNext(string direction)
 	{
-		if(i == "Left")
+		if(direction == "Left")
 			mc_Ringtons.NextRington(-1);
-		if(i == "Right")
+		if(direction == "Right")
 			mc_Ringtons.NextRington(1);
 
 		// Playback mode and the hit queue are cleared before SwitchingTrack resets the falling
