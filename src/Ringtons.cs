@@ -23,7 +23,7 @@ public class Ringtons : MonoBehaviour {
 	/// Static, so the chosen track outlives this component.
 	/// </summary>
 	private static int idTrack = 0;
-	public static int Song{get{return idTrack+1;}}
+	public static int SongNumber{get{return idTrack+1;}}
 
 	public void NextRington(int i)
 	{

@@ -22,7 +22,7 @@ public class Song : MonoBehaviour {
 	public void OnSong()
 	{
 		color.a = 1f;
-		// Ringtons.Song is one-based.
-		sp_Numbert.SetSprite(Ringtons.Song.ToString());
+		// Ringtons.SongNumber is one-based.
+		sp_Numbert.SetSprite(Ringtons.SongNumber.ToString());
 	}
 }

@@ -110,7 +110,7 @@ public class GameTests {
 		Assert.Equal (6, Falling.Count);
 		Assert.InRange (Falling [0].transform.position.y, 0.9f, 1.07f);
 		Act ("right");
-		Assert.Equal (1, Ringtons.Song);
+		Assert.Equal (1, Ringtons.SongNumber);
 	}
 
 	[Fact]
